@@ -39,6 +39,45 @@ public sealed class Session : IDisposable
 	}
 
 	/// <summary>
+	/// Play from the menu, started here unless it is already; with no saved games the tutorial opens, and escape closes it. The first
+	/// bubble comes a second after the round starts.
+	/// </summary>
+	public Session Game(int width = 1080, int height = 1920)
+	{
+		if (player == null)
+		{
+			Start(width, height);
+		}
+		Run("click Play", "wait 1.6");
+		if (Shows("Tutorial"))
+		{
+			Run("escape");
+		}
+		return this;
+	}
+
+	public GameController2 game
+	{
+		get { return Find<GameController2>(); }
+	}
+
+	/// <summary>
+	/// A bubble of the scene's kind (0 blue, 1 red, 2 double-tap, 3 yellow) at x, y.
+	/// </summary>
+	public GameObject Spawn(int kind, float x, float y, float vx = 0, float vy = 0)
+	{
+		GameObject bubble = (GameObject)UnityEngine.Object.Instantiate(game.bubbles[kind], new Vector3(x, y, 0), Quaternion.identity);
+		bubble.GetComponent<Rigidbody2D>().velocity = new Vector2(vx, vy);
+		return bubble;
+	}
+
+	public string Tap(GameObject bubble)
+	{
+		Vector3 point = Camera.main.WorldToScreenPoint(bubble.transform.position);
+		return Run(FormattableString.Invariant($"tap {point.x} {point.y}"));
+	}
+
+	/// <summary>
 	/// Types the commands and returns the screen.
 	/// </summary>
 	public string Run(params string[] commands)
