@@ -132,18 +132,10 @@ namespace UnityEngine
 				}
 			}
 
-			foreach (Object obj in doomed)
+			foreach (GameObject go in doomed)
 			{
-				GameObject go = obj as GameObject;
-				if (go != null)
-				{
-					objects.Remove(go);
-					routines.RemoveAll(r => r.owner.gameObject == go);
-				}
-				else
-				{
-					((Component)obj).gameObject.components.Remove((Component)obj);
-				}
+				objects.Remove(go);
+				routines.RemoveAll(r => r.owner.gameObject == go);
 			}
 			doomed.Clear();
 

@@ -26,7 +26,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Takes effect at the end of the frame.
+		/// Takes a game object out of the scene at the end of the frame.
 		/// </summary>
 		public static void Destroy(Object obj)
 		{
