@@ -32,6 +32,10 @@ namespace UnityEngine
 			float resumeAt;
 			int frame;
 
+			/// <summary>
+			/// Runs to the next yield: a WaitForSeconds holds the routine for that much scaled time,
+			/// anything else for one frame.
+			/// </summary>
 			internal void Advance()
 			{
 				if (!body.MoveNext())
