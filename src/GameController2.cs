@@ -245,7 +245,7 @@ public class GameController2 : MonoBehaviour
 
 					direction = source.GetComponent<Transform>().eulerAngles.z * Mathf.Deg2Rad;
 
-					if (Input.touchCount > 0)
+					if (Input.touchCount > 0 && !isPaused)
 					{
 						isTouch = true;
 	
@@ -303,7 +303,7 @@ public class GameController2 : MonoBehaviour
 
 					direction = source.GetComponent<Transform>().eulerAngles.z * Mathf.Deg2Rad;
 
-					if (Input.touchCount > 0)
+					if (Input.touchCount > 0 && !isPaused)
 					{
 						isTouch = true;
 	

@@ -148,6 +148,10 @@ public class RoundTests
 		Assert.Contains("(stopped)", screen);
 		Assert.Contains("shown: PauseMenu", screen);
 		Assert.Contains("mixer volume: -80", screen);
+		GameObject red = s.Spawn(1, 1, 3);
+		s.Tap(red);
+		Assert.True(s.game.IsPlaying());
+		Assert.Contains(red, Engine.Active());
 
 		screen = s.Run("escape");
 		Assert.DoesNotContain("(stopped)", screen);
