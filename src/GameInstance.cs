@@ -40,6 +40,11 @@ public class GameInstance
         totalScore = score + powerScore;
     }
 
+    public GameInstance Copy()
+    {
+        return (GameInstance)MemberwiseClone();
+    }
+
 	class Nested
 	{
 		internal static readonly GameInstance instance = new GameInstance();

@@ -31,7 +31,7 @@ public static class SaveLoad {
 
 		public static void Save() {
 				GameInstance.current.UpdateScore();
-				savedGames.Add(GameInstance.current);
+				savedGames.Add(GameInstance.current.Copy());
 				List<GameInstance> sortedGames = savedGames.OrderByDescending(o => o.totalScore).ToList();
 				if (sortedGames.Count > maxSaves) {
 						savedGames.Clear();

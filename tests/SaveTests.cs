@@ -35,4 +35,16 @@ public class SaveTests
 
 		Assert.Equal(new[] { 42, 32, 27, 24, 19, 14, 10, 7 }, SaveLoad.savedGames.Select(g => g.totalScore));
 	}
+
+	[Fact]
+	public void ASavedGameKeepsItsScoreWhenTheCurrentGameChanges()
+	{
+		using Session session = new Session();
+		GameInstance.current.score = 5;
+		SaveLoad.Save();
+		GameInstance.current.score = 9;
+		SaveLoad.Save();
+
+		Assert.Equal(new[] { 9, 5 }, SaveLoad.savedGames.Select(g => g.totalScore));
+	}
 }
