@@ -29,6 +29,7 @@ public class SaveMeFreeButton : MonoBehaviour {
 		void Update() {
 				isShowing = AdsController.IsShowing();
         if (adShown && !isShowing) {
+            adShown = false;
             GameController.ContinueFree();
         }
 		}
