@@ -401,7 +401,7 @@ public class GameController2 : MonoBehaviour
 				}
 				if(Input.GetKey(KeyCode.Escape) && Input.anyKeyDown)
 				{
-					if (GameInstance.current.score > 0)
+					if (GameInstance.current.score > 0 && !AdsController.IsShowing())
 					{
 						SaveLoad.Save();
 					}
