@@ -23,9 +23,8 @@ public static class SaveLoad {
 				if (File.Exists(Application.persistentDataPath + "/savedHearts.bb")) {
 
 					BinaryFormatter bf = new BinaryFormatter();
-					FileStream file = File.Open(Application.persistentDataPath + "/savedHearts.bb", FileMode.Open);
+					using FileStream file = File.Open(Application.persistentDataPath + "/savedHearts.bb", FileMode.Open);
 					SaveLoad.savedHearts = (List<Hearts>)bf.Deserialize(file);
-					file.Close();
 				}
 		}
 
@@ -54,9 +53,8 @@ public static class SaveLoad {
 				if (File.Exists(Application.persistentDataPath + "/highScores.bb")) {
 
 						BinaryFormatter bf = new BinaryFormatter();
-						FileStream file = File.Open(Application.persistentDataPath + "/highScores.bb", FileMode.Open);
+						using FileStream file = File.Open(Application.persistentDataPath + "/highScores.bb", FileMode.Open);
 						SaveLoad.savedGames = (List<GameInstance>)bf.Deserialize(file);
-						file.Close();
 				}
 		}
 }
