@@ -455,15 +455,15 @@ public class GameController2 : MonoBehaviour
 
 	void DestroyBurstingNoise()
 	{
-		GameObject[] bns;
+		GameObject[] burstingNoises;
 		
-		bns = GameObject.FindGameObjectsWithTag("BurstingNoise");
+		burstingNoises = GameObject.FindGameObjectsWithTag("BurstingNoise");
 		
-		for (int i = 0; i < bns.Length; i++)
+		for (int i = 0; i < burstingNoises.Length; i++)
 		{
-			if (!bns[i].GetComponent<AudioSource>().isPlaying)
+			if (!burstingNoises[i].GetComponent<AudioSource>().isPlaying)
 			{
-				Destroy(bns[i]);		
+				Destroy(burstingNoises[i]);		
 			}
 		}
 	}
@@ -618,8 +618,6 @@ public class GameController2 : MonoBehaviour
 			// Use the bubble at the array specified!
 			GameObject spawnedBubble = bubbles[bubblesindex];
 
-			Quaternion holder_q = Quaternion.identity;
-			
 			int[] spawnHoles = new[]{-1, 1};
 			
 			// Picks one of the two opposite holes on the source; the sign flips both position and
@@ -632,22 +630,22 @@ public class GameController2 : MonoBehaviour
 			
 			Vector3 spawnPos = new Vector3(Mathf.Cos(direction) * offset * spawnMultiplier, Mathf.Sin(direction) * offset * spawnMultiplier, 0);
 			
-			GameObject clone = Instantiate(spawnedBubble, spawnPos, holder_q) as GameObject;
+			GameObject clone = Instantiate(spawnedBubble, spawnPos, Quaternion.identity) as GameObject;
 			
-			float holder_f = Random.Range(bubbleSpeedLow, bubbleSpeedHigh);
+			float speed = Random.Range(bubbleSpeedLow, bubbleSpeedHigh);
 			
 			if (clone.CompareTag("YellowBubble"))
 			{
-				holder_f = holder_f * 1.6f;
+				speed = speed * 1.6f;
 			}
             else if (clone.CompareTag("DoubleTapBubble"))
             {
-                holder_f = holder_f * 0.7f;
+                speed = speed * 0.7f;
             }
 
-            Vector2 holder_v2 = new Vector2(Mathf.Cos(direction) * holder_f * spawnMultiplier, Mathf.Sin(direction) * holder_f * spawnMultiplier);
+            Vector2 velocity = new Vector2(Mathf.Cos(direction) * speed * spawnMultiplier, Mathf.Sin(direction) * speed * spawnMultiplier);
 
-			clone.GetComponent<Rigidbody2D>().velocity = holder_v2;
+			clone.GetComponent<Rigidbody2D>().velocity = velocity;
 			
 			yield return new WaitForSeconds(Random.Range(minSpawnTime, spawnTime));
 		}
@@ -662,8 +660,6 @@ public class GameController2 : MonoBehaviour
 		int counter = Mathf.RoundToInt(stage * 1.5f);
         while (counter > 0)
         {
-            Quaternion holder_q = Quaternion.identity;
-
             GameObject spawnedBubble = bubbles[3];
             
             int[] spawnHoles = new[]{-1, 1};
@@ -674,21 +670,21 @@ public class GameController2 : MonoBehaviour
             
             Vector3 spawnPos = new Vector3(Mathf.Cos(direction) * offset * spawnMultiplier, Mathf.Sin(direction) * offset * spawnMultiplier, 0);
             
-            GameObject clone = Instantiate(spawnedBubble, spawnPos, holder_q) as GameObject;
+            GameObject clone = Instantiate(spawnedBubble, spawnPos, Quaternion.identity) as GameObject;
 
-            GameObject temp = Instantiate(bubbleBurstSpeaker, spawnPos, holder_q) as GameObject;
+            GameObject burstSpeaker = Instantiate(bubbleBurstSpeaker, spawnPos, Quaternion.identity) as GameObject;
 
             float _vol = Random.Range(0.5f, 1f);
             
-            temp.GetComponent<AudioSource>().PlayOneShot(powerModeNoise, _vol);
+            burstSpeaker.GetComponent<AudioSource>().PlayOneShot(powerModeNoise, _vol);
             
-            float holder_f = Random.Range(bubbleSpeedLow, bubbleSpeedHigh);
+            float speed = Random.Range(bubbleSpeedLow, bubbleSpeedHigh);
             
-            holder_f *= 1.07f;
+            speed *= 1.07f;
             
-            Vector2 holder_v2 = new Vector2(Mathf.Cos(direction) * holder_f * spawnMultiplier, Mathf.Sin(direction) * holder_f * spawnMultiplier);
+            Vector2 velocity = new Vector2(Mathf.Cos(direction) * speed * spawnMultiplier, Mathf.Sin(direction) * speed * spawnMultiplier);
 
-            clone.GetComponent<Rigidbody2D>().velocity = holder_v2;
+            clone.GetComponent<Rigidbody2D>().velocity = velocity;
 
             yield return new WaitForSeconds(Random.Range(0.05f, 0.09f));
 
