@@ -57,7 +57,7 @@ public class GameController2 : MonoBehaviour
 
 	float timeLapse;
 	float touchCount;
-	float oldtouchCount;
+	float touchPerSecond;
 	float maxTouchCount;
 	float mixerAudioVolume;
 
@@ -214,7 +214,7 @@ public class GameController2 : MonoBehaviour
 			// 0.3s, e.g. 5 pops in 0.5s gives 10; this feeds TouchPerSecond.
 			if (touchCount > Mathf.Max(4, maxTouchCount) && time > 0.3f)
 			{
-				oldtouchCount = touchCount / time;
+				touchPerSecond = touchCount / time;
 				timeLapse = Time.time;
 				touchCount = 0;
 			}
@@ -768,7 +768,7 @@ public class GameController2 : MonoBehaviour
         // once.
         replay += 1;
         touchCount = 0f;
-        oldtouchCount = 0f;
+        touchPerSecond = 0f;
         timeLapse = Time.time;
         // Format is: base * (1.05 ^ level) / 1.05
         //  - regular level up is base * 1.05 ^ level
@@ -827,7 +827,7 @@ public class GameController2 : MonoBehaviour
 
 	public float TouchPerSecond()
 	{
-		return oldtouchCount;
+		return touchPerSecond;
 	}
 
 	public bool IsPowerMode()

@@ -320,7 +320,7 @@ public class RoundTests
 	{
 		using Session s = new Session().Game();
 		float rate = band * 2.1f;
-		FieldInfo sample = typeof(GameController2).GetField("oldtouchCount", BindingFlags.Instance | BindingFlags.NonPublic);
+		FieldInfo sample = typeof(GameController2).GetField("touchPerSecond", BindingFlags.Instance | BindingFlags.NonPublic);
 		sample.SetValue(s.game, step == 0 ? rate : System.MathF.BitIncrement(rate));
 		s.Run("wait 0.02");
 		Assert.Equal(word, s.Text("Praise"));
