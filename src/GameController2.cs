@@ -695,12 +695,9 @@ public class GameController2 : MonoBehaviour
 
     void UpdateHighScoreDisplay()
     {
-        string text = string.Empty;
         int currentScore = score + powerScore;
 
-        text = "Level " + stage + " Score " + currentScore;
-
-        HighScoreDisplay.GetComponent<Text>().text = text;
+        HighScoreDisplay.GetComponent<Text>().text = "Level " + stage + " Score " + currentScore;
     }
 
     /// <summary>
@@ -728,12 +725,12 @@ public class GameController2 : MonoBehaviour
 	/// </summary>
 	void UpdateContinueText()
 	{
-		continueText.text = string.Empty + Mathf.RoundToInt(1 + ((float)replay - 1f) * 2);
+		continueText.text = string.Empty + Mathf.RoundToInt(1 + (replay - 1f) * 2);
     }
 
 	public bool CanContinue()
 	{
-		if (Hearts.current.numHearts >= Mathf.RoundToInt(1 + ((float)replay - 1f) * 2)) 
+		if (Hearts.current.numHearts >= Mathf.RoundToInt(1 + (replay - 1f) * 2)) 
 		{
 			return true;
 		}
@@ -745,7 +742,7 @@ public class GameController2 : MonoBehaviour
 		// Attempting to continue.
 		if (CanContinue ()) 
 		{
-            Hearts.current.numHearts -= Mathf.RoundToInt(1 + ((float)replay - 1f) * 2);
+            Hearts.current.numHearts -= Mathf.RoundToInt(1 + (replay - 1f) * 2);
 			SaveLoad.SaveHearts ();
 			UpdateHeartsDisplay();
 			ContinueRoutine ();
