@@ -38,7 +38,7 @@ public class AppreciateController : MonoBehaviour {
 
         // Thresholds rise in steps of 2.1 hits/sec: 0, 2.1, 4.2 ... 23.1. Each band is exclusive
         // below and inclusive above.
-        for (int i = 0; i < 12; i++)
+        for (int i = 0; i < minTouch.Length; i++)
         {
             minTouch[i] = i * 2.1f;
         }
