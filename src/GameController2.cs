@@ -474,39 +474,39 @@ public class GameController2 : MonoBehaviour
 	/// </summary>
 	void DestroyBubble(string tag, Vector2 touch)
 		{
-			GameObject[] bubbles;
+			GameObject[] taggedBubbles;
 			
-			bubbles = GameObject.FindGameObjectsWithTag(tag);
+			taggedBubbles = GameObject.FindGameObjectsWithTag(tag);
 			
-			for (int i = 0; i < bubbles.Length; i++)
+			for (int i = 0; i < taggedBubbles.Length; i++)
 			{
-				distanceTol = bubbles[i].GetComponent<Renderer>().bounds.extents.x;
+				distanceTol = taggedBubbles[i].GetComponent<Renderer>().bounds.extents.x;
 				
-				float distance = Mathf.Sqrt(Mathf.Pow((touch.x - bubbles[i].GetComponent<Transform>().position.x),2) + Mathf.Pow((touch.y - bubbles[i].GetComponent<Transform>().position.y),2));			
+				float distance = Mathf.Sqrt(Mathf.Pow((touch.x - taggedBubbles[i].GetComponent<Transform>().position.x),2) + Mathf.Pow((touch.y - taggedBubbles[i].GetComponent<Transform>().position.y),2));			
 				
 				if (distance <= distanceTol)
 				{
-					if ((bubbles[i].CompareTag("BlueBubble")))
+					if ((taggedBubbles[i].CompareTag("BlueBubble")))
 					{
 						// Blue scores the rounded stage; yellow and double-tap score twice that.
 						score = score + Mathf.RoundToInt(stage);
 												
 						Vibration.Vibrate(25);
 						touchCount++;
-						BubbleBurst(bubbles[i]);
+						BubbleBurst(taggedBubbles[i]);
 						return;
 					}
 					
-					else if ((bubbles[i].CompareTag("RedBubble")))
+					else if ((taggedBubbles[i].CompareTag("RedBubble")))
 					{
 						Vibration.Vibrate(25);
-						BubbleBurst(bubbles[i]);
+						BubbleBurst(taggedBubbles[i]);
 						// A red bubble ends the round immediately.
 						playing = false;
 						return;
 					}
 
-                    else if ((bubbles[i].CompareTag("YellowBubble")))
+                    else if ((taggedBubbles[i].CompareTag("YellowBubble")))
                     {
 						if (!isPowerMode)
 						{
@@ -521,10 +521,10 @@ public class GameController2 : MonoBehaviour
                         
                         Vibration.Vibrate(25);
                         touchCount++;
-                        BubbleBurst(bubbles[i]);
+                        BubbleBurst(taggedBubbles[i]);
                         return;
                     }
-                    else if ((bubbles[i].CompareTag("DoubleTapBubble")))
+                    else if ((taggedBubbles[i].CompareTag("DoubleTapBubble")))
 					{
 						score = score + 2 * Mathf.RoundToInt(stage);
 
@@ -532,10 +532,10 @@ public class GameController2 : MonoBehaviour
                         touchCount++;
                         // Position, rotation and velocity are read before the burst destroys the
                         // bubble, then a blue bubble replaces it in flight.
-                        Vector3 pos = bubbles[i].GetComponent<Transform>().position;
-                        Quaternion rot = bubbles[i].GetComponent<Transform>().rotation;
-                        Vector2 vel = bubbles[i].GetComponent<Rigidbody2D>().velocity;
-                        BubbleBurst(bubbles[i]);
+                        Vector3 pos = taggedBubbles[i].GetComponent<Transform>().position;
+                        Quaternion rot = taggedBubbles[i].GetComponent<Transform>().rotation;
+                        Vector2 vel = taggedBubbles[i].GetComponent<Rigidbody2D>().velocity;
+                        BubbleBurst(taggedBubbles[i]);
                         GameObject spawnedBubble = Instantiate(blueBubble, pos, rot) as GameObject;
                         spawnedBubble.GetComponent<Rigidbody2D>().velocity = vel;
                         return;
