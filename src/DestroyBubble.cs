@@ -56,7 +56,7 @@ public class DestroyBubble : MonoBehaviour
     /// <summary>
     /// Clears the flag; the flag stays set until this is called.
     /// </summary>
-    public void IsNotTouchWall()
+    public void ClearTouchWall()
     {
         touchWall = false;
     }

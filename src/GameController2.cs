@@ -803,7 +803,7 @@ public class GameController2 : MonoBehaviour
         saved = false;
         // The wall flag must be cleared before playing resumes or the next frame would end the
         // round again.
-        TouchWall.IsNotTouchWall();
+        TouchWall.ClearTouchWall();
         restartButton.SetActive(false);
         gameOverText.SetActive(false);
 
